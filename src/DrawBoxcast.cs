@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty trigger receiver; its handlers are placeholders.
+/// </summary>
+[RequireComponent(typeof(BoxCollider2D))]
+public class DrawBoxcast : MonoBehaviour {
+
+	void Start () {
+	}
+
+    void OnTriggerExit2D(Collider2D coll) {
+    }
+
+    void OnTriggerEnter2D(Collider2D coll) {
+    }
+}
