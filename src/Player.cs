@@ -185,6 +185,14 @@ public class Player : BasicPlayerMove
 		}
 	}
 
+	public override void Update(){
+		base.Update ();
+		// While a D-pad button is held, the tank moves that way each frame, as with the joysticks.
+		if (_isDown) {
+			Move (_tempDirect);
+		}
+	}
+
 	public void DpadUp(){
 		DPadControl.Instance.Reset ();
 		_isDown = false;
