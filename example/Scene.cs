@@ -58,7 +58,6 @@ public class Scene {
         bulletPrefab.AddComponent<Rigidbody2D>();
         Bullet bullet = bulletPrefab.AddComponent<Bullet>();
         bullet.Child = Make("Child", bulletPrefab.transform, Vector3.zero, "Untagged", 2 * BlockSize - 0.02f, 0.1f);
-        bullet.Child.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.05f);
         bullet.Child.AddComponent<BulletCollider>().Bullet = bullet;
         bullet.Child.SetActive(false);
 

@@ -23,14 +23,12 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
-        // A box turned by ±90° swaps width and height; its offset turns too.
+        // A box turned by ±90° swaps width and height.
         internal override (Vector2 min, Vector2 max) Box()
         {
-            float angle = transform.eulerAngles.z;
-            Vector2 centre = transform.position + Transform.Turn(offset, angle);
-            Vector2 half = Math.Abs(Math.Sin(angle * Math.PI / 180)) > 0.5 ? new Vector2(size.y, size.x) / 2 : size / 2;
+            Vector2 centre = transform.position;
+            Vector2 half = Math.Abs(Math.Sin(transform.eulerAngles.z * Math.PI / 180)) > 0.5 ? new Vector2(size.y, size.x) / 2 : size / 2;
             return (centre - half, centre + half);
         }
     }
