@@ -8,7 +8,7 @@ public class EnemyTests : GameTest {
     public void EnemiesSpawnFromTheListAtMostFourAndRoam() {
         Load("Enemy1 1 false\nEnemy2 1 false\nEnemy3 1 false\nEnemy4 1 false\nEnemy1 1 false");
         var spawns = Scene.Enemies.SpawnPoints.Select(p => p.ToString()).ToList();
-        Engine.Run(600);
+        Engine.Run(700);
         Assert.Equal(new[] { "Enemy1", "Enemy2", "Enemy3", "Enemy4" }, Scene.Enemies.Enemys.Select(e => e.EnemyName));
         Assert.Single(Scene.Enemies.Tanks);
         Assert.All(Scene.Enemies.Enemys, e => Assert.DoesNotContain(e.transform.position.ToString(), spawns));

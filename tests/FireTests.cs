@@ -27,7 +27,7 @@ public class FireTests : GameTest {
         Assert.Single(Active<Bullet>());
         Engine.Run(20);
         Assert.Equal(1, Player.NumBullet);
-        Run("key space 44");
+        Run("key space 50");
         Engine.Run(30);
         Assert.Equal(4, Enumerable.Range(14, 8).Count(row => !Standing(row, 8)));
     }

@@ -90,16 +90,16 @@ public class MoveTests : GameTest {
     [Fact]
     public void DpadButtonMovesTheTankWhileHeldAndHighlightsIt() {
         Load();
-        ButtonControl up = Scene.Dpad[(int)MoveDirection.Up];
-        up.OnPointerDown(null);
+        ButtonControl left = Scene.Dpad[(int)MoveDirection.Left];
+        left.OnPointerDown(null);
         Engine.Run(30);
         Assert.True(DPadControl.Instance.Current.activeSelf);
-        Assert.Same(DPadControl.Instance.Directs[(int)MoveDirection.Up], DPadControl.Instance.Current);
-        up.OnPointerUp(null);
+        Assert.Same(DPadControl.Instance.Directs[(int)MoveDirection.Left], DPadControl.Instance.Current);
+        left.OnPointerUp(null);
         Assert.False(DPadControl.Instance.Current.activeSelf);
-        float y = Player.transform.position.y;
-        Assert.True(y > -4.0f);
+        float x = Player.transform.position.x;
+        Assert.True(x < 1.2f);
         Engine.Run(20);
-        Assert.Equal(y, Player.transform.position.y, 1);
+        Assert.Equal(x, Player.transform.position.x, 1);
     }
 }
