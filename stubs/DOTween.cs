@@ -9,7 +9,7 @@ namespace DG.Tweening
 
     public delegate void TweenCallback();
 
-    public class Tweener
+    public class TransformTween
     {
         internal Transform _target;
         internal int _axis; // -1 all, 0 x, 1 y
@@ -20,28 +20,28 @@ namespace DG.Tweening
         internal bool _paused;
         internal TweenCallback _onComplete;
 
-        public Tweener SetEase(Ease ease) => this;
+        public TransformTween SetEase(Ease ease) => this;
 
-        public Tweener OnComplete(TweenCallback action)
+        public TransformTween OnComplete(TweenCallback action)
         {
             _onComplete = action;
             return this;
         }
     }
 
-    public static class ShortcutExtensions
+    public static class TransformTweening
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) => Add(target, -1, endValue, duration);
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) => Add(target, 0, new Vector3(endValue, 0), duration);
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) => Add(target, 1, new Vector3(0, endValue), duration);
+        public static TransformTween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) => Add(target, -1, endValue, duration);
+        public static TransformTween DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) => Add(target, 0, new Vector3(endValue, 0), duration);
+        public static TransformTween DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) => Add(target, 1, new Vector3(0, endValue), duration);
 
         public static void DOKill(this Transform target) => TweenRunner.Tweens.RemoveAll(t => t._target == target);
         public static void DOPause(this Transform target) => TweenRunner.Tweens.ForEach(t => t._paused |= t._target == target);
         public static void DOPlay(this Transform target) => TweenRunner.Tweens.ForEach(t => t._paused &= t._target != target);
 
-        static Tweener Add(Transform target, int axis, Vector3 end, float duration)
+        static TransformTween Add(Transform target, int axis, Vector3 end, float duration)
         {
-            var tween = new Tweener { _target = target, _axis = axis, _start = target.position, _end = end, _duration = duration };
+            var tween = new TransformTween { _target = target, _axis = axis, _start = target.position, _end = end, _duration = duration };
             TweenRunner.Tweens.Add(tween);
             return tween;
         }
@@ -50,9 +50,9 @@ namespace DG.Tweening
     class TweenRunner : MonoBehaviour
     {
         static TweenRunner _instance;
-        readonly List<Tweener> _tweens = new List<Tweener>();
+        readonly List<TransformTween> _tweens = new List<TransformTween>();
 
-        internal static List<Tweener> Tweens {
+        internal static List<TransformTween> Tweens {
             get {
                 if (_instance == null) _instance = new GameObject("[DOTween]").AddComponent<TweenRunner>();
                 return _instance._tweens;
@@ -61,7 +61,7 @@ namespace DG.Tweening
 
         void Update()
         {
-            foreach (Tweener t in _tweens.ToArray()) {
+            foreach (TransformTween t in _tweens.ToArray()) {
                 if (t._target == null) _tweens.Remove(t);
                 if (t._paused || !_tweens.Contains(t)) continue;
                 t._elapsed += Time.deltaTime;

@@ -293,7 +293,6 @@ namespace UnityEngine
 
         public static float timeScale = 1;
         public static float deltaTime => 0.02f * timeScale;
-        public static float time => (float)_time;
     }
 
     public enum KeyCode { Space, UpArrow, DownArrow, LeftArrow, RightArrow }

@@ -58,12 +58,7 @@ namespace UnityEngine
             }
             T component = new T();
             if (component is RectTransform rect) {
-                Transform old = transform;
-                rect._parent = old._parent;
-                rect._children = old._children;
-                rect._localPosition = old._localPosition;
-                if (old._parent != null) old._parent._children[old._parent._children.IndexOf(old)] = rect;
-                foreach (Transform child in old._children) child._parent = rect;
+                // Replaces the plain transform; the scene adds it before the object gets a parent.
                 rect._gameObject = this;
                 _components[0] = rect;
                 return component;
@@ -165,7 +160,7 @@ namespace UnityEngine
 
     public class Transform : Component, IEnumerable
     {
-        [SerializeField] internal Vector3 _localPosition;
+        [SerializeField] Vector3 _localPosition;
         [SerializeField] Vector3 _localEuler;
         [SerializeField] Vector3 _localScale = new Vector3(1, 1, 1);
         internal Transform _parent;
@@ -173,8 +168,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
-        public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => _children.Count;
+        public Transform parent => _parent;
 
         // A child's world position is its parent's plus the local position turned by the parent's z angle.
         public Vector3 position {
