@@ -3,14 +3,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace DG.Tweening
-{
+namespace DG.Tweening {
     public enum Ease { Linear }
 
     public delegate void TweenCallback();
 
-    public class TransformTween
-    {
+    public class TransformTween {
         internal Transform _target;
         internal int _axis; // -1 all, 0 x, 1 y
         internal Vector3 _start;
@@ -22,15 +20,13 @@ namespace DG.Tweening
 
         public TransformTween SetEase(Ease ease) => this;
 
-        public TransformTween OnComplete(TweenCallback action)
-        {
+        public TransformTween OnComplete(TweenCallback action) {
             _onComplete = action;
             return this;
         }
     }
 
-    public static class TransformTweening
-    {
+    public static class TransformTweening {
         public static TransformTween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) => Add(target, -1, endValue, duration);
         public static TransformTween DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) => Add(target, 0, new Vector3(endValue, 0), duration);
         public static TransformTween DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) => Add(target, 1, new Vector3(0, endValue), duration);
@@ -39,16 +35,14 @@ namespace DG.Tweening
         public static void DOPause(this Transform target) => TweenRunner.Tweens.ForEach(t => t._paused |= t._target == target);
         public static void DOPlay(this Transform target) => TweenRunner.Tweens.ForEach(t => t._paused &= t._target != target);
 
-        static TransformTween Add(Transform target, int axis, Vector3 end, float duration)
-        {
+        static TransformTween Add(Transform target, int axis, Vector3 end, float duration) {
             var tween = new TransformTween { _target = target, _axis = axis, _start = target.position, _end = end, _duration = duration };
             TweenRunner.Tweens.Add(tween);
             return tween;
         }
     }
 
-    class TweenRunner : MonoBehaviour
-    {
+    class TweenRunner : MonoBehaviour {
         static TweenRunner _instance;
         readonly List<TransformTween> _tweens = new List<TransformTween>();
 
@@ -59,8 +53,7 @@ namespace DG.Tweening
             }
         }
 
-        void Update()
-        {
+        void Update() {
             foreach (TransformTween t in _tweens.ToArray()) {
                 if (t._target == null) _tweens.Remove(t);
                 if (t._paused || !_tweens.Contains(t)) continue;

@@ -3,10 +3,8 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-public class ETCJoystick : MonoBehaviour
-{
-    public class Axis
-    {
+public class ETCJoystick : MonoBehaviour {
+    public class Axis {
         public float axisValue;
     }
 
@@ -14,8 +12,7 @@ public class ETCJoystick : MonoBehaviour
     public Axis axisY = new Axis();
     public UnityEvent<Vector2> onMove;
 
-    void Update()
-    {
+    void Update() {
         if (axisX.axisValue != 0 || axisY.axisValue != 0) onMove.Invoke(new Vector2(axisX.axisValue, axisY.axisValue));
     }
 }

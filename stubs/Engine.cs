@@ -6,12 +6,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-namespace UnityEngine
-{
-    public static class Engine
-    {
-        internal class Invocation
-        {
+namespace UnityEngine {
+    public static class Engine {
+        internal class Invocation {
             public MonoBehaviour Owner;
             public string Method;
             public double Due;
@@ -33,21 +30,18 @@ namespace UnityEngine
         public static List<Vector2> Touches = new List<Vector2>();
         public static IEnumerable<GameObject> Objects => _objects;
 
-        public static void Press(KeyCode key)
-        {
+        public static void Press(KeyCode key) {
             _held.Add(key);
             _down.Add(key);
         }
 
         public static void Release(KeyCode key) => _held.Remove(key);
 
-        public static void Run(int frames)
-        {
+        public static void Run(int frames) {
             for (int i = 0; i < frames; i++) Step();
         }
 
-        public static void Step()
-        {
+        public static void Step() {
             _frame++;
             Time._time += Time.deltaTime;
             if (Time.timeScale > 0) {
@@ -73,8 +67,7 @@ namespace UnityEngine
         }
 
         // Destroys every object and resets time, keys and prefs.
-        public static void Clear()
-        {
+        public static void Clear() {
             foreach (GameObject go in _objects.ToArray()) Kill(go);
             _invokes.Clear();
             _coroutines.Clear();
@@ -88,8 +81,7 @@ namespace UnityEngine
             Time.timeScale = 1;
         }
 
-        static void Tick(string message)
-        {
+        static void Tick(string message) {
             MonoBehaviour[] all = _behaviours.Where(Live).ToArray();
             foreach (MonoBehaviour mb in all) {
                 if (!mb._started && Live(mb)) {
@@ -104,8 +96,7 @@ namespace UnityEngine
 
         internal static bool Live(Behaviour b) => !b._destroyed && b.enabled && b.gameObject.activeInHierarchy;
 
-        static void Resume(bool fixedStep)
-        {
+        static void Resume(bool fixedStep) {
             foreach (Coroutine c in _coroutines.ToArray()) {
                 if (c._frame < _frame && (c._wait is WaitForFixedUpdate) == fixedStep && c._until <= Time._time + 1e-6) {
                     _coroutines.Remove(c);
@@ -114,8 +105,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Enable(MonoBehaviour mb)
-        {
+        internal static void Enable(MonoBehaviour mb) {
             if (!mb._awoken) {
                 mb._awoken = true;
                 Send(mb, "Awake");
@@ -125,8 +115,7 @@ namespace UnityEngine
 
         // Calls a message method of any visibility, as Unity does; a handler returning IEnumerator runs
         // as a coroutine. An exception is logged and the frame goes on.
-        internal static void Send(MonoBehaviour target, string name, params object[] args)
-        {
+        internal static void Send(MonoBehaviour target, string name, params object[] args) {
             Type type = target.GetType();
             if (!_methods.TryGetValue((type, name), out MethodInfo method)) {
                 for (Type t = type; method == null && t != null; t = t.BaseType) {
@@ -144,8 +133,7 @@ namespace UnityEngine
             }
         }
 
-        static void Contacts()
-        {
+        static void Contacts() {
             var now = new List<(Collider2D, Collider2D)>();
             var live = _colliders.Where(Live).Select(c => (c, body: c.Body, box: c.Box())).ToArray();
             foreach (var a in live) {
@@ -165,27 +153,23 @@ namespace UnityEngine
             }
         }
 
-        static void SendBoth((Collider2D a, Collider2D b) pair, string message)
-        {
+        static void SendBoth((Collider2D a, Collider2D b) pair, string message) {
             SendTo(pair.a, pair.b, message);
             SendTo(pair.b, pair.a, message);
         }
 
-        static void SendTo(Collider2D side, Collider2D other, string message)
-        {
+        static void SendTo(Collider2D side, Collider2D other, string message) {
             if (side._destroyed || !side.gameObject.activeInHierarchy) return;
             foreach (Component c in side.gameObject._components.ToArray()) {
                 if (c is MonoBehaviour mb) Send(mb, message, other);
             }
         }
 
-        internal static bool Overlap(Vector2 minA, Vector2 maxA, Vector2 minB, Vector2 maxB)
-        {
+        internal static bool Overlap(Vector2 minA, Vector2 maxA, Vector2 minB, Vector2 maxB) {
             return Math.Min(maxA.x, maxB.x) - Math.Max(minA.x, minB.x) > 0.0001f && Math.Min(maxA.y, maxB.y) - Math.Max(minA.y, minB.y) > 0.0001f;
         }
 
-        static void Kill(Object o)
-        {
+        static void Kill(Object o) {
             if (o._destroyed) return;
             if (o is GameObject go) {
                 go.transform.parent?._children.Remove(go.transform);
@@ -200,15 +184,13 @@ namespace UnityEngine
             o._destroyed = true;
         }
 
-        internal static IEnumerable<FieldInfo> SerializedFields(Type t)
-        {
+        internal static IEnumerable<FieldInfo> SerializedFields(Type t) {
             return t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                 .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly);
         }
 
         // Instantiate: clones the hierarchy, copies serialized fields and points references inside it at the clones.
-        internal static GameObject Clone(GameObject original)
-        {
+        internal static GameObject Clone(GameObject original) {
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneObject(original, map);
             foreach (KeyValuePair<Object, Object> pair in map) {
@@ -224,8 +206,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static GameObject CloneObject(GameObject original, Dictionary<Object, Object> map)
-        {
+        static GameObject CloneObject(GameObject original, Dictionary<Object, Object> map) {
             var copy = new GameObject(original.name + "(Clone)");
             copy.SetActive(false);
             map[original] = copy;
@@ -243,8 +224,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map)
-        {
+        static object Remap(object value, Dictionary<Object, Object> map) {
             if (value is Object o) return map.TryGetValue(o, out Object m) ? m : o;
             if (value is IList list && value.GetType().IsGenericType) {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
@@ -255,16 +235,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine
-    {
+    public sealed class Coroutine {
         internal MonoBehaviour _owner;
         internal IEnumerator _routine;
         internal object _wait;
         internal int _frame;
         internal double _until;
 
-        internal void MoveNext()
-        {
+        internal void MoveNext() {
             try {
                 if (!_routine.MoveNext()) return;
             } catch (Exception e) {
@@ -278,8 +256,7 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSeconds
-    {
+    public class WaitForSeconds {
         internal float _seconds;
 
         public WaitForSeconds(float seconds) { _seconds = seconds; }
@@ -287,8 +264,7 @@ namespace UnityEngine
 
     public class WaitForFixedUpdate { }
 
-    public static class Time
-    {
+    public static class Time {
         internal static double _time;
 
         public static float timeScale = 1;
@@ -297,13 +273,11 @@ namespace UnityEngine
 
     public enum KeyCode { Space, UpArrow, DownArrow, LeftArrow, RightArrow }
 
-    public struct Touch
-    {
+    public struct Touch {
         public Vector2 position;
     }
 
-    public static class Input
-    {
+    public static class Input {
         public static int touchCount => Engine.Touches.Count;
 
         public static bool GetKey(KeyCode key) => Engine._held.Contains(key);
@@ -311,24 +285,21 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => new Touch { position = Engine.Touches[index] };
     }
 
-    public static class PlayerPrefs
-    {
+    public static class PlayerPrefs {
         internal static Dictionary<string, int> _ints = new Dictionary<string, int>();
 
         public static int GetInt(string key, int defaultValue) => _ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) => _ints[key] = value;
     }
 
-    public static class Random
-    {
+    public static class Random {
         static System.Random _random = new System.Random();
 
         public static void InitState(int seed) => _random = new System.Random(seed);
         public static int Range(int min, int max) => _random.Next(min, max);
     }
 
-    public static class Debug
-    {
+    public static class Debug {
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 }

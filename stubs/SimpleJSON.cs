@@ -3,12 +3,10 @@
 using System.Collections.Generic;
 using System.IO;
 
-namespace SimpleJSON
-{
+namespace SimpleJSON {
     public enum JSONBinaryTag { Array = 1 }
 
-    public class JSONNode
-    {
+    public class JSONNode {
         public virtual JSONNode this[int aIndex] { get => null; set { } }
         public virtual JSONNode this[string aKey] { get => null; set { } }
         public virtual int Count => 0;
@@ -22,8 +20,7 @@ namespace SimpleJSON
     }
 
     // Stands for a node that is not there yet; it keeps the node it was asked from.
-    public class JSONLazyCreator : JSONNode
-    {
+    public class JSONLazyCreator : JSONNode {
         JSONNode _node;
 
         public JSONLazyCreator(JSONNode aNode) { _node = aNode; }

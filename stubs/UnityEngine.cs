@@ -5,10 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
-namespace UnityEngine
-{
-    public class Object
-    {
+namespace UnityEngine {
+    public class Object {
         static int _nextId;
         internal readonly int _id = ++_nextId;
         internal bool _destroyed;
@@ -17,8 +15,7 @@ namespace UnityEngine
         public virtual string name { get => _name; set => _name = value; }
 
         // Unity's fake null: a destroyed object compares equal to null.
-        public static bool operator ==(Object a, Object b)
-        {
+        public static bool operator ==(Object a, Object b) {
             bool aNull = (object)a == null || a._destroyed, bNull = (object)b == null || b._destroyed;
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
@@ -30,14 +27,12 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original);
     }
 
-    public class GameObject : Object
-    {
+    public class GameObject : Object {
         internal readonly List<Component> _components = new List<Component>();
         public string tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
 
-        public GameObject(string name)
-        {
+        public GameObject(string name) {
             this.name = name;
             Engine._objects.Add(this);
             Attach(new Transform());
@@ -49,8 +44,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)_components.Find(c => c is T);
 
-        public T AddComponent<T>() where T : Component, new()
-        {
+        public T AddComponent<T>() where T : Component, new() {
             foreach (RequireComponent r in typeof(T).GetCustomAttributes<RequireComponent>(true)) {
                 if (!_components.Exists(c => r.type.IsInstanceOfType(c))) {
                     Attach((Component)Activator.CreateInstance(r.type));
@@ -77,8 +71,7 @@ namespace UnityEngine
             return component;
         }
 
-        internal void Attach(Component c)
-        {
+        internal void Attach(Component c) {
             c._gameObject = this;
             _components.Add(c);
             if (c is MonoBehaviour mb) Engine._behaviours.Add(mb);
@@ -86,16 +79,14 @@ namespace UnityEngine
             if (c is Rigidbody2D body) Engine._bodies.Add(body);
         }
 
-        public void SetActive(bool value)
-        {
+        public void SetActive(bool value) {
             if (value == activeSelf) return;
             bool was = activeInHierarchy;
             activeSelf = value;
             if (was != activeInHierarchy) Propagate(value);
         }
 
-        void Propagate(bool on)
-        {
+        void Propagate(bool on) {
             foreach (Component c in _components.ToArray()) {
                 if (c is MonoBehaviour mb) {
                     if (on) Engine.Enable(mb);
@@ -110,8 +101,7 @@ namespace UnityEngine
         }
     }
 
-    public class Component : Object
-    {
+    public class Component : Object {
         internal GameObject _gameObject;
 
         public GameObject gameObject => _gameObject;
@@ -121,8 +111,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
-        public void SendMessageUpwards(string methodName, object value)
-        {
+        public void SendMessageUpwards(string methodName, object value) {
             for (Transform t = transform; t != null; t = t.parent) {
                 foreach (Component c in t.gameObject._components.ToArray()) {
                     if (c is MonoBehaviour mb) Engine.Send(mb, methodName, value);
@@ -131,35 +120,30 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
+    public class Behaviour : Component {
         public bool enabled = true;
     }
 
-    public class MonoBehaviour : Behaviour
-    {
+    public class MonoBehaviour : Behaviour {
         internal bool _awoken;
         internal bool _started;
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
+        public void InvokeRepeating(string methodName, float time, float repeatRate) {
             Engine._invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, Due = Time._time + time, Rate = repeatRate });
         }
 
         public void CancelInvoke(string methodName) => Engine._invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
 
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
+        public Coroutine StartCoroutine(IEnumerator routine) {
             Coroutine c = new Coroutine { _owner = this, _routine = routine };
             c.MoveNext();
             return c;
         }
     }
 
-    public class Transform : Component, IEnumerable
-    {
+    public class Transform : Component, IEnumerable {
         [SerializeField] Vector3 _localPosition;
         [SerializeField] Vector3 _localEuler;
         [SerializeField] Vector3 _localScale = new Vector3(1, 1, 1);
@@ -181,8 +165,7 @@ namespace UnityEngine
             set => _localEuler = _parent == null ? value : value - _parent.eulerAngles;
         }
 
-        public void SetParent(Transform p)
-        {
+        public void SetParent(Transform p) {
             Vector3 pos = position, euler = eulerAngles;
             _parent?._children.Remove(this);
             _parent = p;
@@ -195,15 +178,13 @@ namespace UnityEngine
         public Transform FindChild(string n) => _children.Find(c => c.name == n);
         public IEnumerator GetEnumerator() => _children.GetEnumerator();
 
-        internal static Vector3 Turn(Vector3 v, float degrees)
-        {
+        internal static Vector3 Turn(Vector3 v, float degrees) {
             double a = degrees * Math.PI / 180, cos = Math.Round(Math.Cos(a), 6), sin = Math.Round(Math.Sin(a), 6);
             return new Vector3((float)(v.x * cos - v.y * sin), (float)(v.x * sin + v.y * cos), v.z);
         }
     }
 
-    public class RectTransform : Transform
-    {
+    public class RectTransform : Transform {
         public Vector2 sizeDelta;
 
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
@@ -213,18 +194,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
-    public class HeaderAttribute : Attribute
-    {
+    public class HeaderAttribute : Attribute {
         public HeaderAttribute(string header) { }
     }
 
-    public class ContextMenu : Attribute
-    {
+    public class ContextMenu : Attribute {
         public ContextMenu(string itemName) { }
     }
 
-    public class RequireComponent : Attribute
-    {
+    public class RequireComponent : Attribute {
         public Type type;
 
         public RequireComponent(Type type) { this.type = type; }

@@ -1,10 +1,8 @@
 // Stand-in for Unity's value types (UnityEngine): vectors, colours and Mathf, as the game's scripts use them.
 using System;
 
-namespace UnityEngine
-{
-    public struct Vector2
-    {
+namespace UnityEngine {
+    public struct Vector2 {
         public float x;
         public float y;
 
@@ -19,14 +17,12 @@ namespace UnityEngine
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public Vector2 normalized { get { Vector2 v = this; v.Normalize(); return v; } }
 
-        public void Normalize()
-        {
+        public void Normalize() {
             float m = magnitude;
             this = m > 1e-5f ? this / m : zero;
         }
 
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) {
             t = Math.Clamp(t, 0f, 1f);
             return a + (b - a) * t;
         }
@@ -41,8 +37,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
-    public struct Vector3
-    {
+    public struct Vector3 {
         public float x;
         public float y;
         public float z;
@@ -63,8 +58,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
-    public struct Color
-    {
+    public struct Color {
         public float r;
         public float g;
         public float b;
@@ -77,8 +71,7 @@ namespace UnityEngine
         public static Color blue => new Color(0, 0, 1);
     }
 
-    public static class Mathf
-    {
+    public static class Mathf {
         public const float Rad2Deg = (float)(180 / Math.PI);
 
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
