@@ -156,8 +156,7 @@ public class BasicPlayerMove : MonoBehaviour
         GenDrawRaycast(new Vector2(size.x / 2, -size.y), MoveDirection.Down, MoveDirection.Right, new Vector2(CellSize / 2, 0.001f));
         GenDrawRaycast(new Vector2(size.x, -size.y / 2), MoveDirection.Right, MoveDirection.Down, new Vector2(0.001f, CellSize / 2));
         GenDrawRaycast(new Vector2(-size.x / 2, -size.y), MoveDirection.Down, MoveDirection.Left, new Vector2(CellSize / 2, 0.001f));
-        // This one uses a third instead of half, so it sits lower than its up-left counterpart.
-        GenDrawRaycast(new Vector2(-size.x, -size.y / 3), MoveDirection.Left, MoveDirection.Down, new Vector2(0.001f, CellSize / 2));
+        GenDrawRaycast(new Vector2(-size.x, -size.y / 2), MoveDirection.Left, MoveDirection.Down, new Vector2(0.001f, CellSize / 2));
 
 
     }

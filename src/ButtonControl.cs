@@ -31,8 +31,8 @@ public class ButtonControl : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     [SerializeField]
     public bool ScaleWhenPress;
 
-    Vector2 _normalScale;
-    Vector2 _pressScale;
+    Vector3 _normalScale;
+    Vector3 _pressScale;
     Image _render;
 
     /// <summary>

@@ -62,7 +62,8 @@ public class Player : BasicPlayerMove
 		IsProtecting = false;
 	}
 
-	void FixedUpdate(){
+	// Read each frame, with Update: a key press lasts one frame, not one physics step.
+	void CheckFireKey(){
         // On the press frame both checks pass, but Fire resets holdTime, so Hold does not fire a
         // second bullet then.
         if (Input.GetKeyDown (KeyCode.Space)) {
@@ -186,6 +187,7 @@ public class Player : BasicPlayerMove
 	}
 
 	public override void Update(){
+		CheckFireKey ();
 		base.Update ();
 		// While a D-pad button is held, the tank moves that way each frame, as with the joysticks.
 		if (_isDown) {
@@ -411,6 +413,8 @@ public class Player : BasicPlayerMove
 					}
 				} else {
 					Level = 1;
+					MaxNumBullet = 1;
+					NumBullet = 1;
 					// Touching enemies drop this collider from their lists before the tank is
 					// deactivated and the list cleared.
 					foreach (var item in _collitions) {
@@ -458,6 +462,7 @@ public class Player : BasicPlayerMove
         isHideRock = false;
         _count = 0;
         CancelInvoke("UnableRock");
+        CancelInvoke("BlinkRock");
         foreach (var b in ManagerController.Instance.RocksProtect)
         {
             b.gameObject.SetActive(true);

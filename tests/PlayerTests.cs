@@ -56,7 +56,11 @@ public class PlayerTests : GameTest {
         brick.gameObject.SetActive(false);
         Engine.Run(25);
         Assert.True(brick.gameObject.activeSelf && Scene.Manager.RocksProtect[0].gameObject.activeSelf);
-        Engine.Run(500);
+        // A new pickup while blinking stops the blink and holds the stone 15 s again.
+        Pick(2);
+        Engine.Run(740);
+        Assert.All(Scene.Manager.RocksProtect, r => Assert.True(r.gameObject.activeSelf));
+        Engine.Run(530);
         Assert.All(Scene.Manager.RocksProtect, r => Assert.False(r.gameObject.activeSelf));
         Engine.Run(100);
         Assert.False(Scene.Manager.RocksProtect[0].gameObject.activeSelf);
