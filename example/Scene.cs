@@ -164,12 +164,8 @@ public class Scene {
     }
 
     static GameObject Prefab(string name, string tag, float width, float height) {
-        var go = new GameObject(name);
+        GameObject go = Make(name, null, Vector3.zero, tag, width, height);
         go.SetActive(false);
-        go.tag = tag;
-        if (width > 0) {
-            go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-        }
         return go;
     }
 
