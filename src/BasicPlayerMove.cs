@@ -13,7 +13,7 @@ public class BasicPlayerMove : MonoBehaviour
     public bool IsMoving;
     public float CellSize = 0.36f;
     public float CurrentMoveSpeed;
-    private List<Vector3> _directScale = new List<Vector3>
+    private List<Vector3> _directAngles = new List<Vector3>
     {
         new Vector3(0,0,0),
         new Vector3(0,0,180),
@@ -106,18 +106,18 @@ public class BasicPlayerMove : MonoBehaviour
         if (CurrentDirection == MoveDirection.Left)
         {
             // Facing angles around z: up 0, down 180, right -90, left 90.
-            Player._ani.transform.eulerAngles = _directScale[3];
+            Player._ani.transform.eulerAngles = _directAngles[3];
         } else if (CurrentDirection == MoveDirection.Right)
         {
-            Player._ani.transform.eulerAngles = _directScale[2];
+            Player._ani.transform.eulerAngles = _directAngles[2];
         }
         else if (CurrentDirection == MoveDirection.Up)
         {
-            Player._ani.transform.eulerAngles = _directScale[0];
+            Player._ani.transform.eulerAngles = _directAngles[0];
         }
         else if (CurrentDirection == MoveDirection.Down)
         {
-            Player._ani.transform.eulerAngles = _directScale[1];
+            Player._ani.transform.eulerAngles = _directAngles[1];
         }
         
         return IsMoving;

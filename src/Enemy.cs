@@ -22,7 +22,7 @@ public class Enemy : MonoBehaviour {
     public float BulletSpeed = 1.5f;
     public MoveDirection Direct;
     public List<Collider2D> _colliders = new List<Collider2D>();
-    List<Vector3> _directScale;
+    List<Vector3> _directAngles;
 
     private bool _attack = false;
 
@@ -31,12 +31,12 @@ public class Enemy : MonoBehaviour {
     /// order.
     /// </summary>
     public Enemy() {
-        List<Vector3> directScale = new List<Vector3>();
-        directScale.Add(new Vector3(0, 0, 0));
-        directScale.Add(new Vector3(0, 0, 180));
-        directScale.Add(new Vector3(0, 0, -90));
-        directScale.Add(new Vector3(0, 0, 90));
-        _directScale = directScale;
+        List<Vector3> directAngles = new List<Vector3>();
+        directAngles.Add(new Vector3(0, 0, 0));
+        directAngles.Add(new Vector3(0, 0, 180));
+        directAngles.Add(new Vector3(0, 0, -90));
+        directAngles.Add(new Vector3(0, 0, 90));
+        _directAngles = directAngles;
     }
 
     void Start() {
@@ -125,7 +125,7 @@ public class Enemy : MonoBehaviour {
 
     IEnumerator MoveUp() {
         Direct = MoveDirection.Up;
-        transform.eulerAngles = _directScale[0];
+        transform.eulerAngles = _directAngles[0];
         // Waits one physics step after turning so the trigger contacts reflect the new facing
         // before moving.
         yield return new WaitForFixedUpdate();
@@ -147,7 +147,7 @@ public class Enemy : MonoBehaviour {
 
     IEnumerator MoveDown() {
         Direct = MoveDirection.Down;
-        transform.eulerAngles = _directScale[1];
+        transform.eulerAngles = _directAngles[1];
         yield return new WaitForFixedUpdate();
 
         if (_colliders.CheckCount()) {
@@ -164,7 +164,7 @@ public class Enemy : MonoBehaviour {
 
     IEnumerator MoveLeft() {
         Direct = MoveDirection.Left;
-        transform.eulerAngles = _directScale[3];
+        transform.eulerAngles = _directAngles[3];
         yield return new WaitForFixedUpdate();
 
         if (_colliders.CheckCount()) {
@@ -181,7 +181,7 @@ public class Enemy : MonoBehaviour {
 
     IEnumerator MoveRight() {
         Direct = MoveDirection.Right;
-        transform.eulerAngles = _directScale[2];
+        transform.eulerAngles = _directAngles[2];
         yield return new WaitForFixedUpdate();
 
         if (_colliders.CheckCount()) {

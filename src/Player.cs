@@ -16,7 +16,7 @@ public class Player : BasicPlayerMove
 	private bool _canMove = true;
 
 	public System.Collections.Generic.List<Collider2D> _collitions = new System.Collections.Generic.List<Collider2D>();
-	private System.Collections.Generic.List<Vector3> _directScale = new System.Collections.Generic.List<Vector3>{ new Vector3 (0, 0, 0), new Vector3(0, 0, 180), new Vector3(0, 0, -90), new Vector3(0, 0, 90) };
+	private System.Collections.Generic.List<Vector3> _directAngles = new System.Collections.Generic.List<Vector3>{ new Vector3 (0, 0, 0), new Vector3(0, 0, 180), new Vector3(0, 0, -90), new Vector3(0, 0, 90) };
 	public int _numGiftCollect = 0; 
 	private float holdTime;
 	private bool _attack = false;
@@ -428,7 +428,7 @@ public class Player : BasicPlayerMove
 					gameObject.SetActive (false);
 					_collitions.Clear ();
 					ManagerController.Instance.InitTankPrefab.Spawn (ManagerController.Instance.PlayerPos);
-					transform.eulerAngles = _directScale [0];
+					transform.eulerAngles = _directAngles [0];
 					Invoke ("RevivalPlayer", 1);
 				}
 				ChangeAnimation ();
