@@ -52,7 +52,6 @@ public class BasicPlayerMove : MonoBehaviour
     public virtual bool Move(MoveDirection direction)
     {
         IsMoving = true;
-        MoveDirection newDirection = direction;
         CurrentDirection = direction;
         foreach (DrawRaycast raycast in Raycasts)
         {
@@ -70,7 +69,7 @@ public class BasicPlayerMove : MonoBehaviour
             bool isBodyCheck = false;
             foreach (DrawRaycast raycast in Raycasts)
             {
-                if (raycast.Direction == newDirection)
+                if (raycast.Direction == direction)
                 {
                     bodyRaycasts[count] = raycast;
                     count++;
@@ -97,12 +96,12 @@ public class BasicPlayerMove : MonoBehaviour
             moving = false;
             // The step is 0.12 units over 0.1 s. This is a third of the default CellSize of 0.36,
             // so it takes three steps to cross a cell.
-            transform.DOMove(transform.position + GetDirectionVector(newDirection) * 0.12f, 0.1f).SetEase(Ease.Linear).OnComplete(()=> 
+            transform.DOMove(transform.position + GetDirectionVector(direction) * 0.12f, 0.1f).SetEase(Ease.Linear).OnComplete(()=> 
             {
                 moving = true;
             });
         }
-        CurrentDirection = newDirection;
+        CurrentDirection = direction;
         if (CurrentDirection == MoveDirection.Left)
         {
             // Facing angles around z: up 0, down 180, right -90, left 90.

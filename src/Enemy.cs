@@ -31,12 +31,11 @@ public class Enemy : MonoBehaviour {
     /// order.
     /// </summary>
     public Enemy() {
-        List<Vector3> directAngles = new List<Vector3>();
-        directAngles.Add(new Vector3(0, 0, 0));
-        directAngles.Add(new Vector3(0, 0, 180));
-        directAngles.Add(new Vector3(0, 0, -90));
-        directAngles.Add(new Vector3(0, 0, 90));
-        _directAngles = directAngles;
+        _directAngles = new List<Vector3>();
+        _directAngles.Add(new Vector3(0, 0, 0));
+        _directAngles.Add(new Vector3(0, 0, 180));
+        _directAngles.Add(new Vector3(0, 0, -90));
+        _directAngles.Add(new Vector3(0, 0, 90));
     }
 
     void Start() {
