@@ -24,7 +24,7 @@ public class Bullet : MonoBehaviour {
         _isEffect = false;
         _move = true;
         GetComponent<BoxCollider2D>().enabled = true;
-        Child.gameObject.SetActive(false);
+        Child.SetActive(false);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class Bullet : MonoBehaviour {
 
             // Turning on the wider child collider lets BulletCollider remove the bricks around the
             // impact point.
-            Child.gameObject.SetActive(true);
+            Child.SetActive(true);
             ManagerController.Instance.BuzzEffect.Spawn(transform.position);
             // Disabling the trigger prevents a second hit while the recycle is pending.
             transform.GetComponent<BoxCollider2D>().enabled = false;

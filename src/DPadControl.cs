@@ -16,7 +16,7 @@ public class DPadControl : MonoBehaviour {
     public void Set(int index) {
         Current.SetActive(false);
         Current = Directs[index];
-        Current.gameObject.SetActive(true);
+        Current.SetActive(true);
     }
 
     public void Reset() {

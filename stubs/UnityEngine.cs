@@ -38,7 +38,6 @@ namespace UnityEngine {
             Attach(new Transform());
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)_components[0];
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
